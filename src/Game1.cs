@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
-using ChaseCameraSample;
 using Particle3DSample;
 using WelleLix;
 using Microsoft.Xna.Framework.Media;
@@ -66,6 +65,40 @@ namespace GT2FlightSim
             /// position, and one for the Z position, and one for the point size.)
             /// </summary>
             public static int SizeInBytes = (3 + 1) * sizeof(float);
+        }
+
+        /// <summary>
+        /// A terrain vertex: position, normal, texture coordinate and the blend weights of the
+        /// four terrain textures.
+        /// </summary>
+        private struct VertexMultitextured
+        {
+            public Vector3 Position;
+            public Vector3 Normal;
+            public Vector4 TextureCoordinate;
+            public Vector4 TexWeights;
+
+            /// <summary>
+            /// The VertexElement array lets the XNA Framework know about the data this vertex
+            /// structure holds: position, normal, texture coordinate 0, and the texture weights
+            /// as texture coordinate 1.
+            /// </summary>
+            public static readonly VertexElement[] VertexElements = new VertexElement[]
+            {
+                new VertexElement(0, 0, VertexElementFormat.Vector3,
+                    VertexElementMethod.Default, VertexElementUsage.Position, 0),
+                new VertexElement(0, sizeof(float) * 3, VertexElementFormat.Vector3,
+                    VertexElementMethod.Default, VertexElementUsage.Normal, 0),
+                new VertexElement(0, sizeof(float) * 6, VertexElementFormat.Vector4,
+                    VertexElementMethod.Default, VertexElementUsage.TextureCoordinate, 0),
+                new VertexElement(0, sizeof(float) * 10, VertexElementFormat.Vector4,
+                    VertexElementMethod.Default, VertexElementUsage.TextureCoordinate, 1)
+            };
+
+            /// <summary>
+            /// The total size of the vertex: 3 + 3 + 4 + 4 floats.
+            /// </summary>
+            public static int SizeInBytes = (3 + 3 + 4 + 4) * sizeof(float);
         }
         #region Fields
         /// <summary>
@@ -2198,6 +2231,7 @@ namespace GT2FlightSim
                         DrawSkyDome(viewMatrix);
                         DrawTerrain(viewMatrix);
                         DrawWater(time);
+                        DrawBillboards(viewMatrix);
                         DrawModel1(Line, Line1World);
                         DrawModel1(Flat, FlatWorld);
                         DrawTargets();
@@ -2518,6 +2552,7 @@ namespace GT2FlightSim
             {
                 TScaler = scaler * (1 + (1f + (float)ThrustRandom.NextDouble() * (BoostVal *2)) * (ThrustAmount / 100f));
                 World = Matrix.CreateScale(scaler, scaler, TScaler) * Matrix.CreateRotationY(MathHelper.Pi) * Matrix.CreateFromQuaternion(Rotation) * Matrix.CreateTranslation(pos);
+                DrawModelT(A10Thrust[ThrustIndex], World);
             }
 
         }
@@ -3856,6 +3891,7 @@ namespace GT2FlightSim
                         DrawSkyDome(viewMatrix);
                         DrawTerrain(viewMatrix);
                         DrawWater(time);
+                        DrawBillboards(viewMatrix);
                         DrawModel1(Line, Line1World);
                         DrawModel1(Flat, FlatWorld);
                         DrawTargets();
