@@ -992,7 +992,7 @@ namespace GT2FlightSim
             int[,] treeColors = new int[treeMap.Width, treeMap.Height];
             for (int x = 0; x < treeMap.Width; x++)
                 for (int y = 0; y < treeMap.Height; y++)
-                    treeColors[x, y] = treeMapColors[y + x * treeMap.Height].R;
+                    treeColors[x, y] = treeMapColors[x + y * treeMap.Width].R;
 
             List<Vector3> treeList = new List<Vector3>();
 
