@@ -113,13 +113,5 @@ namespace Microsoft.Xna.Framework
                 return new Color(173, 216, 230, 255);
             }
         }
-
-        public static Color Transparent
-        {
-            get
-            {
-                return new Color(0, 0, 0, 0);
-            }
-        }
     }
 }

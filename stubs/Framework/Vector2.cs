@@ -58,10 +58,5 @@ namespace Microsoft.Xna.Framework
         {
             return new Vector2(value.X * scaleFactor, value.Y * scaleFactor);
         }
-
-        public static Vector2 operator -(Vector2 value)
-        {
-            return new Vector2(-value.X, -value.Y);
-        }
     }
 }

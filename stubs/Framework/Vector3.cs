@@ -138,11 +138,6 @@ namespace Microsoft.Xna.Framework
             return new Vector3(value.X * scaleFactor, value.Y * scaleFactor, value.Z * scaleFactor);
         }
 
-        public static Vector3 operator *(float scaleFactor, Vector3 value)
-        {
-            return new Vector3(value.X * scaleFactor, value.Y * scaleFactor, value.Z * scaleFactor);
-        }
-
         public static Vector3 operator -(Vector3 value)
         {
             return new Vector3(-value.X, -value.Y, -value.Z);

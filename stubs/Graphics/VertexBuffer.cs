@@ -84,21 +84,21 @@ namespace Microsoft.Xna.Framework.Graphics
     /// </summary>
     public struct VertexElement
     {
-        public short Stream;
-        public short Offset;
-        public VertexElementFormat VertexElementFormat;
-        public VertexElementMethod VertexElementMethod;
-        public VertexElementUsage VertexElementUsage;
-        public byte UsageIndex;
+        short stream;
+        short offset;
+        VertexElementFormat format;
+        VertexElementMethod method;
+        VertexElementUsage usage;
+        byte usageIndex;
 
         public VertexElement(short stream, short offset, VertexElementFormat elementFormat, VertexElementMethod elementMethod, VertexElementUsage elementUsage, byte usageIndex)
         {
-            Stream = stream;
-            Offset = offset;
-            VertexElementFormat = elementFormat;
-            VertexElementMethod = elementMethod;
-            VertexElementUsage = elementUsage;
-            UsageIndex = usageIndex;
+            this.stream = stream;
+            this.offset = offset;
+            format = elementFormat;
+            method = elementMethod;
+            usage = elementUsage;
+            this.usageIndex = usageIndex;
         }
     }
 
