@@ -4201,7 +4201,7 @@ namespace GT2FlightSim
                 TDrone.DesiredPos.X = TR.Next(terrainLength);
                 TDrone.DesiredPos.Y = TR.Next(30) + 10;
                 TDrone.DesiredPos.Z = -TR.Next(terrainWidth);
-                TDrone.speed = TR.Next(5) / 10 + 0.2f;
+                TDrone.speed = TR.Next(5) / 10f + 0.2f;
             }
             {
                 Vector3 Temp = TDrone.DesiredPos - TDrone.Bounds.Center;
@@ -4278,7 +4278,7 @@ namespace GT2FlightSim
             newDrone.Rotation = 0.0f;
             newDrone.ExplosionAdded = false;
             Random TR = new Random();
-            newDrone.speed = TR.Next(5) / 10 + 0.1f;
+            newDrone.speed = TR.Next(5) / 10f + 0.1f;
             DroneList.Add(newDrone);
         }
         /// <summary>
