@@ -33,6 +33,20 @@ namespace GT2FlightSim.Tests
                 }
             }
 
+            // Trees stand only where the tree map, scaled over the terrain, is red.
+            Texture2D treeMap = GameDriver.Get<Texture2D>(game, "treeMap");
+            Color[] density = new Color[treeMap.Width * treeMap.Height];
+            treeMap.GetData(density);
+            Array billboards = GameDriver.Get<Array>(GameDriver.Get<VertexBuffer>(game, "treeVertexBuffer"), "data");
+            Assert.NotEmpty(billboards);
+            foreach (object tree in billboards)
+            {
+                Vector3 at = GameDriver.Get<Vector3>(tree, "Position");
+                int column = (int)Math.Ceiling(at.X) * treeMap.Width / 512;
+                int row = (int)Math.Floor(-at.Z) * treeMap.Height / 512;
+                Assert.True(density[column + row * treeMap.Width].R > 200);
+            }
+
             GameDriver.Set(game, "GameState", 3);
             Vector3 plane = new Vector3(200f, 60f, -200f);
             GameDriver.Set(game, "xwingPosition", plane);
