@@ -107,10 +107,10 @@ namespace GT2FlightSim.Tests
             GameDriver.Set(game, "pause", false);
             GameDriver.Set(game, "GasRemaining", 1000f);
             GameDriver.Call(game, "UpdateGame", GameDriver.Frame(1));
-            Assert.DoesNotContain("LOW FUEL", Hud(game));
+            Assert.DoesNotContain("LOW FUEL", GameDriver.Hud(game));
             GameDriver.Set(game, "GasRemaining", 999f);
             GameDriver.Call(game, "UpdateGame", GameDriver.Frame(2));
-            Assert.Contains("\"LOW FUEL COLLECT RINGS\"", Hud(game));
+            Assert.Contains("\"LOW FUEL COLLECT RINGS\"", GameDriver.Hud(game));
 
             // Past each edge, at X then Z.
             Vector2[] outside = { new Vector2(520f, -256f), new Vector2(256f, -520f), new Vector2(2f, -256f), new Vector2(256f, 5f) };
@@ -121,11 +121,11 @@ namespace GT2FlightSim.Tests
                 GameDriver.Call(game, "UpdateGame", GameDriver.Frame(3 + i));
                 Vector3 position = GameDriver.Get<Vector3>(game, "xwingPosition");
                 Assert.Equal(held[i], new Vector2(position.X, position.Z));
-                Assert.Contains("\"RETURN TO AREA\"", Hud(game));
+                Assert.Contains("\"RETURN TO AREA\"", GameDriver.Hud(game));
             }
             GameDriver.Set(game, "xwingPosition", new Vector3(256f, 80f, -256f));
             GameDriver.Call(game, "UpdateGame", GameDriver.Frame(7));
-            Assert.DoesNotContain("RETURN TO AREA", Hud(game));
+            Assert.DoesNotContain("RETURN TO AREA", GameDriver.Hud(game));
         }
 
         static bool TouchDown(Game1 game, float height, float thrust, Quaternion rotation)
@@ -142,14 +142,6 @@ namespace GT2FlightSim.Tests
         static int Read(string line, string unit)
         {
             return int.Parse(Regex.Match(line, "\"(-?\\d+)" + unit + "\"").Groups[1].Value);
-        }
-
-        static string Hud(Game1 game)
-        {
-            List<string> log = (List<string>)typeof(SpriteBatch).GetField("FrameLog", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            log.Clear();
-            GameDriver.Call(game, "DrawHUD");
-            return string.Concat(log.ToArray());
         }
     }
 }

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
 using GT2FlightSim;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 // The game's devices and Console are shared, so tests run one at a time.
@@ -86,6 +89,34 @@ namespace GT2FlightSim.Tests
             {
                 throw e.InnerException;
             }
+        }
+
+        /// <summary>
+        /// A new value of one of Game1's private structs, such as Bullet, Drone or Missile.
+        /// </summary>
+        public static object New(string type)
+        {
+            return Activator.CreateInstance(typeof(Game1).GetNestedType(type, BindingFlags.NonPublic));
+        }
+
+        /// <summary>
+        /// Makes CheckInput see button go down this frame.
+        /// </summary>
+        public static void Press(Game1 game, Buttons button)
+        {
+            Set(game, "lastState", new GamePadState(Vector2.Zero, Vector2.Zero, 0f, 0f));
+            Set(game, "currentState", new GamePadState(Vector2.Zero, Vector2.Zero, 0f, 0f, button));
+        }
+
+        /// <summary>
+        /// What DrawHUD draws, as the stand-in would print it.
+        /// </summary>
+        public static string Hud(Game1 game)
+        {
+            List<string> log = (List<string>)typeof(SpriteBatch).GetField("FrameLog", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            log.Clear();
+            Call(game, "DrawHUD");
+            return string.Concat(log.ToArray());
         }
 
         /// <summary>

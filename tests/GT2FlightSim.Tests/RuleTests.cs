@@ -27,7 +27,7 @@ namespace GT2FlightSim.Tests
         public void MissilesDieOnTheGroundAfter300FramesOrAtANeverLockedDroneAndIgnoreATargetBeyondTheList()
         {
             Game1 game = GameDriver.Loaded();
-            object drone = New("Drone");
+            object drone = GameDriver.New("Drone");
             GameDriver.Set(drone, "Bounds", new BoundingSphere(new Vector3(150f, 60f, -150f), 2f));
             GameDriver.Get<IList>(game, "DroneList").Add(drone);
             IList missiles = GameDriver.Get<IList>(game, "MissileList");
@@ -55,7 +55,7 @@ namespace GT2FlightSim.Tests
         public void ABulletFlies2UnitsAFrameAlongItsHeadingFor150Frames()
         {
             Game1 game = GameDriver.Loaded();
-            object bullet = New("Bullet");
+            object bullet = GameDriver.New("Bullet");
             GameDriver.Set(bullet, "position", new Vector3(100f, 40f, -100f));
             GameDriver.Set(bullet, "rotation", Quaternion.CreateFromAxisAngle(Vector3.Up, MathHelper.PiOver2));
             GameDriver.Set(bullet, "Time", 150);
@@ -125,33 +125,22 @@ namespace GT2FlightSim.Tests
                 GameDriver.Set(game, "shipSelection", ship);
                 GameDriver.Call(game, "ResetPlane");
                 GameDriver.Set(game, "MaxAccell", GameDriver.Get<float>(game, "MaxThrustValue"));
-                Press(game, Buttons.RightShoulder);
+                GameDriver.Press(game, Buttons.RightShoulder);
                 GameDriver.Call(game, "UpdateGame", GameDriver.Frame(1));
                 Assert.Equal(100f, GameDriver.Get<float>(game, "ThrustAmount"), 3);
                 Assert.Equal(ship == 0 ? 2f : 1f, GameDriver.Get<float>(game, "BoostVal"));
             }
         }
 
-        static object New(string type)
-        {
-            return Activator.CreateInstance(typeof(Game1).GetNestedType(type, BindingFlags.NonPublic));
-        }
-
         static object Missile(Vector3 center, Vector3 direction, int lockPos)
         {
-            object missile = New("Missile");
+            object missile = GameDriver.New("Missile");
             GameDriver.Set(missile, "Bounds", new BoundingSphere(center, 50f));
             GameDriver.Set(missile, "Direction", direction);
             GameDriver.Set(missile, "speed", 1f);
             GameDriver.Set(missile, "LifeTime", 300);
             GameDriver.Set(missile, "LockPos", lockPos);
             return missile;
-        }
-
-        static void Press(Game1 game, Buttons button)
-        {
-            GameDriver.Set(game, "lastState", new GamePadState(Vector2.Zero, Vector2.Zero, 0f, 0f));
-            GameDriver.Set(game, "currentState", new GamePadState(Vector2.Zero, Vector2.Zero, 0f, 0f, button));
         }
     }
 }

@@ -89,12 +89,12 @@ namespace GT2FlightSim.Tests
             GameDriver.Set(game, "GameState", 3);
             Vector3 place = new Vector3(200f, 60f, -200f);
             game.Explosions.Add(new Explosion(0, place, 1));
-            object wreck = Activator.CreateInstance(typeof(Game1).GetNestedType("Drone", BindingFlags.NonPublic));
+            object wreck = GameDriver.New("Drone");
             GameDriver.Set(wreck, "dead", true);
             GameDriver.Set(wreck, "Bounds", new BoundingSphere(place, 2f));
             IList drones = GameDriver.Get<IList>(game, "DroneList");
             drones.Add(wreck);
-            object missile = Activator.CreateInstance(typeof(Game1).GetNestedType("Missile", BindingFlags.NonPublic));
+            object missile = GameDriver.New("Missile");
             GameDriver.Set(missile, "Bounds", new BoundingSphere(place, 50f));
             IList missiles = GameDriver.Get<IList>(game, "MissileList");
             missiles.Add(missile);

@@ -65,9 +65,9 @@ namespace GT2FlightSim.Tests
             drones.Clear();
             drones.Add(Drone(center, center + Vector3.Up * 100f, 0f));
             GameDriver.Call(game, "UpdateGame", GameDriver.Frame(2));
-            Assert.Contains("\"MISSILE LOCK\"", Hud(game));
+            Assert.Contains("\"MISSILE LOCK\"", GameDriver.Hud(game));
 
-            Press(game, Buttons.X);
+            GameDriver.Press(game, Buttons.X);
             GameDriver.Call(game, "UpdateGame", GameDriver.Frame(3));
             IList missiles = GameDriver.Get<IList>(game, "MissileList");
             Assert.Single(missiles);
@@ -88,7 +88,7 @@ namespace GT2FlightSim.Tests
             Assert.Equal(9, GameDriver.Get<int>(game, "MissilesRemaining"));
 
             GameDriver.Set(game, "MissilesRemaining", 0);
-            Press(game, Buttons.X);
+            GameDriver.Press(game, Buttons.X);
             GameDriver.Call(game, "UpdateGame", GameDriver.Frame(60));
             Assert.Empty(missiles);
         }
@@ -163,14 +163,9 @@ namespace GT2FlightSim.Tests
             return GameDriver.Get<List<BoundingSphere>>(game, "targetList");
         }
 
-        static object New(string type)
-        {
-            return Activator.CreateInstance(typeof(Game1).GetNestedType(type, BindingFlags.NonPublic));
-        }
-
         static object Bullet(Vector3 position)
         {
-            object bullet = New("Bullet");
+            object bullet = GameDriver.New("Bullet");
             GameDriver.Set(bullet, "position", position);
             GameDriver.Set(bullet, "rotation", Quaternion.Identity);
             GameDriver.Set(bullet, "Time", 150);
@@ -179,7 +174,7 @@ namespace GT2FlightSim.Tests
 
         static object Drone(Vector3 center, Vector3 destination, float speed)
         {
-            object drone = New("Drone");
+            object drone = GameDriver.New("Drone");
             GameDriver.Set(drone, "Bounds", new BoundingSphere(center, 2f));
             GameDriver.Set(drone, "DesiredPos", destination);
             GameDriver.Set(drone, "Health", 5);
@@ -194,20 +189,6 @@ namespace GT2FlightSim.Tests
             {
                 bullets.Add(Bullet(GameDriver.Get<BoundingSphere>(drone, "Bounds").Center));
             }
-        }
-
-        static void Press(Game1 game, Buttons button)
-        {
-            GameDriver.Set(game, "lastState", new GamePadState(Vector2.Zero, Vector2.Zero, 0f, 0f));
-            GameDriver.Set(game, "currentState", new GamePadState(Vector2.Zero, Vector2.Zero, 0f, 0f, button));
-        }
-
-        static string Hud(Game1 game)
-        {
-            List<string> log = (List<string>)typeof(SpriteBatch).GetField("FrameLog", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            log.Clear();
-            GameDriver.Call(game, "DrawHUD");
-            return string.Concat(log.ToArray());
         }
     }
 }
