@@ -267,6 +267,7 @@ namespace GT2FlightSim
         int shipTopSpeed = 0;
         GamePadState currentState;
         GamePadState lastState;
+        KeyboardState lastKeys;
         private PlayerIndex firstPlayerIndex;
         /// <summary>
         /// Rings and targets exist only as bounding spheres. Their centres are also where the
@@ -1135,7 +1136,8 @@ namespace GT2FlightSim
 
             
 
-           base.Update(gameTime);
+           lock (Components)
+               base.Update(gameTime);
         }
         private void SetUpCamera()
         {
@@ -1303,7 +1305,10 @@ namespace GT2FlightSim
                 CheckMissile(ref TMissile);
                 MissileList[x] = TMissile;
                 if (MissileList[x].Dead)
+                {
                     MissileList.RemoveAt(x);
+                    x--;
+                }
             }
         }
         /// <summary>
@@ -1622,9 +1627,9 @@ namespace GT2FlightSim
 
                
 
-             // Y toggles the panel once per press through CheckInput. The H key is read as held
-             // and toggles on every frame it is down.
-             if(CheckInput(Buttons.Y) || keys.IsKeyDown(Keys.H))
+             // Y toggles the panel once per press through CheckInput, and H once per press against
+             // the last frame's keys.
+             if(CheckInput(Buttons.Y) || (keys.IsKeyDown(Keys.H) && !lastKeys.IsKeyDown(Keys.H)))
              {
                  if (showAchievementBox)
                  {
@@ -1635,6 +1640,7 @@ namespace GT2FlightSim
                      showAchievementBox = true;
                  }
              }
+             lastKeys = keys;
 
             //missile
              if (DefaultControl)
@@ -2154,6 +2160,7 @@ namespace GT2FlightSim
                 if (bulletList[x].Time < 0)
                 {
                     bulletList.RemoveAt(x);
+                    x--;
                 }
             }
         }
@@ -2262,7 +2269,8 @@ namespace GT2FlightSim
 
             // base.Draw draws the particle components, so the pause screen and HUD come after it
             // to stay on top.
-            base.Draw(gameTime);
+            lock (Components)
+                base.Draw(gameTime);
             if (GameState == 3)
             {
                 if(pause)
@@ -2565,11 +2573,11 @@ namespace GT2FlightSim
                 Vector3 addVector = -DroneList[x].Direction;
                 addVector.Y = 0;
                 TWorld.Forward = addVector;
-                TWorld.Forward.Normalize() ;
+                TWorld.Forward = Vector3.Normalize(TWorld.Forward);
                 TWorld.Up = TWorld.Up;
 
                 TWorld.Right = Vector3.Cross(TWorld.Forward, TWorld.Up);
-                TWorld.Right.Normalize();
+                TWorld.Right = Vector3.Normalize(TWorld.Right);
 
                 TWorld.Translation = DroneList[x].Bounds.Center;
                 
@@ -3347,6 +3355,7 @@ namespace GT2FlightSim
                 if (ShotList[x].lifeTime < 0)
                 {
                     ShotList.RemoveAt(x);
+                    x--;
 
                 }
             }
@@ -3358,6 +3367,7 @@ namespace GT2FlightSim
                 if (LoadEnemyList[x].Dead || LoadEnemyList[x].Health <= 0)
                 {
                     LoadEnemyList.RemoveAt(x);
+                    x--;
                 }
             }
 
@@ -3498,7 +3508,9 @@ namespace GT2FlightSim
         {
             // While paused, vibration and music stop and EngineSoundPlaying is cleared so the
             // engine song restarts on resume. B returns to the menu without the transition, X
-            // cycles the ship and respawns, and Y switches the control scheme.
+            // cycles the ship and respawns, and Y switches the control scheme. The press that
+            // resumes does not pause again below.
+            bool wasPaused = pause;
             if (pause)
             {
                 GamePad.SetVibration(firstPlayerIndex, 0.000f, 0.000f);
@@ -3561,7 +3573,7 @@ namespace GT2FlightSim
 
             if (!pause)
             {
-                if (CheckInput(Buttons.Start) || CheckInput(Buttons.Back))
+                if (!wasPaused && (CheckInput(Buttons.Start) || CheckInput(Buttons.Back)))
                 {
                     pause = true;
                 }
@@ -3665,7 +3677,7 @@ namespace GT2FlightSim
             }
             for (int x = 0; x < LoadEnemyList.Count; x++)
             {
-                spriteBatch.Draw(LoadEnemyTexture, new Vector2(LoadEnemyList[x].Bounds.Center.X, LoadEnemyList[x].Bounds.Center.X), null, Color.White, LoadEnemyList[x].Rotation,
+                spriteBatch.Draw(LoadEnemyTexture, new Vector2(LoadEnemyList[x].Bounds.Center.X, LoadEnemyList[x].Bounds.Center.Y), null, Color.White, LoadEnemyList[x].Rotation,
                     new Vector2(LoadEnemyTexture.Width / 2, LoadEnemyTexture.Height / 2), 1f,
                     SpriteEffects.None, 0f);
             }
@@ -3973,11 +3985,16 @@ namespace GT2FlightSim
             projectileTrailParticles.DrawOrder = 300;
             explosionParticles.DrawOrder = 400;
             fireParticles.DrawOrder = 500;
-            this.Components.Add(explosionParticles);
-            this.Components.Add(MissileSmokePlumeParticles);
-            this.Components.Add(projectileTrailParticles);
-            this.Components.Add(smokePlumeParticles);
-            this.Components.Add(fireParticles);
+            // LoadMain runs this on its own thread, so the components are added under the lock
+            // that Update and Draw hold while base walks them.
+            lock (Components)
+            {
+                this.Components.Add(explosionParticles);
+                this.Components.Add(MissileSmokePlumeParticles);
+                this.Components.Add(projectileTrailParticles);
+                this.Components.Add(smokePlumeParticles);
+                this.Components.Add(fireParticles);
+            }
 
         }
         ParticleSystem explosionParticles;
@@ -4019,6 +4036,7 @@ namespace GT2FlightSim
                 if(Explosions[x].lifeTime < 0)
                 {
                     Explosions.RemoveAt(x);
+                    x--;
                 }
             }
         }
@@ -4248,6 +4266,7 @@ namespace GT2FlightSim
                     Explode.Play(GetVolume(xwingPosition, DroneList[x].Bounds.Center), -0.2f, 0, false);
                     Explosions.Add(new Explosion(5, DroneList[x].Bounds.Center, 1));
                     DroneList.RemoveAt(x);
+                    x--;
                 }
             }
             // At most one drone is added per frame, until there are MaxDrones.

@@ -118,6 +118,14 @@ namespace Microsoft.Xna.Framework
             this = new Vector3(System.Numerics.Vector3.Normalize(ToNumerics()));
         }
 
+        /// <summary>
+        /// A copy of the vector scaled to unit length.
+        /// </summary>
+        public static Vector3 Normalize(Vector3 value)
+        {
+            return new Vector3(System.Numerics.Vector3.Normalize(value.ToNumerics()));
+        }
+
         public float Length()
         {
             return ToNumerics().Length();

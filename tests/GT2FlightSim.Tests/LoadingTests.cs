@@ -54,14 +54,13 @@ namespace GT2FlightSim.Tests
             Assert.Equal(expected.Y, position.Y, 1);
 
             // Fired at 31 (X), 34, 38, 42, 46, 50 (A) and 62 (X): lifetime left is 150 less the
-            // frames since. The frame-30 shot ran out this frame; removing it skips the next
-            // one's update (UpdateLoading's RemoveAt), so the first missile shows 1 where 0 is due.
+            // frames since. The frame-30 shot ran out this frame, and removing it skips no update.
             string left = "";
             foreach (object shot in shots)
             {
                 left += GameDriver.Get<int>(shot, "Type") + ":" + GameDriver.Get<int>(shot, "lifeTime") + " ";
             }
-            Assert.Matches("^2:[01] 1:3 1:7 1:11 1:15 1:19 2:31 $", left);
+            Assert.Matches("^2:0 1:3 1:7 1:11 1:15 1:19 2:31 $", left);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace GT2FlightSim.Tests
@@ -41,6 +42,26 @@ namespace GT2FlightSim.Tests
             Assert.DoesNotContain("[PauseBackground", flying);
             Assert.Contains("[GlassPanel]", flying);
             Assert.Equal(new int[] { 2, 1 }, state);
+        }
+
+        /// <summary>
+        /// Start and Back resume flight from the pause screen as A does, and a later press
+        /// pauses again.
+        /// </summary>
+        [Fact]
+        public void StartAndBackResumeFlightFromThePauseScreen()
+        {
+            Game1 game = GameDriver.Loaded();
+            foreach (Buttons button in new Buttons[] { Buttons.Start, Buttons.Back })
+            {
+                GameDriver.Set(game, "pause", true);
+                GameDriver.Press(game, button);
+                GameDriver.Call(game, "UpdateGame", GameDriver.Frame(1));
+                Assert.False(GameDriver.Get<bool>(game, "pause"));
+                GameDriver.Press(game, button);
+                GameDriver.Call(game, "UpdateGame", GameDriver.Frame(2));
+                Assert.True(GameDriver.Get<bool>(game, "pause"));
+            }
         }
     }
 }
