@@ -568,7 +568,7 @@ namespace GT2FlightSim
             // This projection is replaced by SetUpCamera below and again by UpdateCamera every
             // frame.
             projectionMatrix = Matrix.CreatePerspectiveFieldOfView(
-                MathHelper.PiOver4, device.Viewport.AspectRatio, rotationSpeed, 1000.0f);
+                MathHelper.PiOver4, device.Viewport.AspectRatio, 0.3f, 1000.0f);
 
             // Centres the mouse and stores that state as the resting reference.
             Mouse.SetPosition(device.Viewport.Width / 2, device.Viewport.Height / 2);
@@ -1497,7 +1497,7 @@ namespace GT2FlightSim
             {
                 if(Rolling)
                 {
-                    if (Direction.Y < rotationSpeed)
+                    if (Direction.Y < 0.3f)
                     {
                         rotationTmp3 += (frameSeconds);
                     }
@@ -1517,7 +1517,7 @@ namespace GT2FlightSim
                     if (shipSelection == 0)
                     {
                         thrust2 = true;
-                        GamePad.SetVibration(firstPlayerIndex, rotationSpeed, rotationSpeed);
+                        GamePad.SetVibration(firstPlayerIndex, 0.3f, 0.3f);
                         BoostVal = 2.0f;
                     }
                 }
@@ -1586,7 +1586,7 @@ namespace GT2FlightSim
                 {
                     double currentTime = gameTime.TotalGameTime.TotalMilliseconds;
                     thrust2 = true;
-                    GamePad.SetVibration(firstPlayerIndex, rotationSpeed, rotationSpeed);
+                    GamePad.SetVibration(firstPlayerIndex, 0.3f, 0.3f);
                     // Guns fire at most once per 100 ms of game time, ten rounds a second while
                     // held.
                     if (currentTime - lastBulletTime > 100)
@@ -1610,7 +1610,7 @@ namespace GT2FlightSim
                 {
                     double currentTime = gameTime.TotalGameTime.TotalMilliseconds;
                     thrust2 = true;
-                    GamePad.SetVibration(firstPlayerIndex, rotationSpeed, rotationSpeed);
+                    GamePad.SetVibration(firstPlayerIndex, 0.3f, 0.3f);
                     if (currentTime - lastBulletTime > 100)
                     {
 
@@ -1672,7 +1672,7 @@ namespace GT2FlightSim
                     if (shipSelection == 0)
                     {
                         thrust2 = true;
-                        GamePad.SetVibration(firstPlayerIndex, rotationSpeed, rotationSpeed);
+                        GamePad.SetVibration(firstPlayerIndex, 0.3f, 0.3f);
                         BoostVal = 2.0f;
                     }
                 }
@@ -2832,7 +2832,7 @@ namespace GT2FlightSim
 
             effect.Parameters["xWaterBumpMap"].SetValue(waterBumpMap);
             effect.Parameters["xWaveLength"].SetValue(0.1f);
-            effect.Parameters["xWaveHeight"].SetValue(rotationSpeed);
+            effect.Parameters["xWaveHeight"].SetValue(0.3f);
 
             effect.Parameters["xCamPos"].SetValue(xwingPosition);
             effect.Parameters["xTime"].SetValue(time);
@@ -3179,7 +3179,7 @@ namespace GT2FlightSim
 
         /// <summary>
         /// Shots move against their angle's cosine and sine vector, the same way the ship moves
-        /// while speedLoad is negative. Type 1 shots move 30 pixels a frame (moveSpeed); type 2
+        /// while speedLoad is negative. Type 1 shots move 30 pixels a frame; type 2
         /// missiles move 10.
         /// </summary>
         private void UpdateShots(ref Shots shot)
@@ -3190,7 +3190,7 @@ namespace GT2FlightSim
 
             if (shot.Type == 1)
             {
-                shot.Position -= shot.Velocity * moveSpeed;
+                shot.Position -= shot.Velocity * 30;
             }
             else
             {
