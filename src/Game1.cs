@@ -1384,10 +1384,10 @@ namespace GT2FlightSim
             KeyboardState keys = Keyboard.GetState();
             GamePadState gamePadState = GamePad.GetState(firstPlayerIndex);
             
-            float rotationTmp2 = 0f;
-            float rotationTmp3 = 0f;
+            float yawRotation = 0f;
+            float pitchRotation = 0f;
 
-            bool thrust2 = false;
+            bool vibrate = false;
 
             //Rolling
             if (Rolling == false)
@@ -1406,14 +1406,14 @@ namespace GT2FlightSim
             }
             else
             {
-                rotationTmp2 += gamePadState.ThumbSticks.Left.X * frameSeconds;
+                yawRotation += gamePadState.ThumbSticks.Left.X * frameSeconds;
                 if (keys.IsKeyDown(Keys.Right))
                 {
-                    rotationTmp2 += (frameSeconds * 0.5f);
+                    yawRotation += (frameSeconds * 0.5f);
                 }
                 if (keys.IsKeyDown(Keys.Left))
                 {
-                    rotationTmp2 -= (frameSeconds * 0.5f);
+                    yawRotation -= (frameSeconds * 0.5f);
                 }
             }
 
@@ -1421,26 +1421,26 @@ namespace GT2FlightSim
             float Leverage = 0.8f;
             
             if(DefaultControl)
-                rotationTmp2 += gamePadState.ThumbSticks.Right.X * (frameSeconds * Leverage);
+                yawRotation += gamePadState.ThumbSticks.Right.X * (frameSeconds * Leverage);
             else
             {
                 if (currentState.Buttons.RightShoulder == ButtonState.Pressed)
                 {
-                    rotationTmp2 += frameSeconds * Leverage*0.8f;
+                    yawRotation += frameSeconds * Leverage*0.8f;
                 }
                 if (currentState.Buttons.LeftShoulder == ButtonState.Pressed)
                 {
-                    rotationTmp2 -= frameSeconds * Leverage*0.8f;
+                    yawRotation -= frameSeconds * Leverage*0.8f;
                 }
             }
                 
             if (keys.IsKeyDown(Keys.OemComma))
             {
-                rotationTmp2 += (frameSeconds * Leverage);
+                yawRotation += (frameSeconds * Leverage);
             }
             if (keys.IsKeyDown(Keys.OemPeriod))
             {
-                rotationTmp2 -= (frameSeconds * Leverage);
+                yawRotation -= (frameSeconds * Leverage);
             }
 
 
@@ -1456,13 +1456,13 @@ namespace GT2FlightSim
                 {
                     if (Direction.Y > 0.0f)
                     {
-                        rotationTmp3 -= (gamePadState.ThumbSticks.Left.Y * frameSeconds)*0.75f;
+                        pitchRotation -= (gamePadState.ThumbSticks.Left.Y * frameSeconds)*0.75f;
                     }
                 }
                 else
                 {
                     // Stick up pitches at 75% of the rate that stick down gets.
-                    rotationTmp3 -= (gamePadState.ThumbSticks.Left.Y * frameSeconds) * 0.75f;
+                    pitchRotation -= (gamePadState.ThumbSticks.Left.Y * frameSeconds) * 0.75f;
                 }
             }
             if (gamePadState.ThumbSticks.Left.Y < 0.0f)
@@ -1471,12 +1471,12 @@ namespace GT2FlightSim
                 {
                     if (Direction.Y < 0.1f)
                     {
-                        rotationTmp3 -= gamePadState.ThumbSticks.Left.Y * frameSeconds;
+                        pitchRotation -= gamePadState.ThumbSticks.Left.Y * frameSeconds;
                     }
                 }
                 else
                 {
-                    rotationTmp3 -= gamePadState.ThumbSticks.Left.Y * frameSeconds;
+                    pitchRotation -= gamePadState.ThumbSticks.Left.Y * frameSeconds;
                 }
             }
             if (keys.IsKeyDown(Keys.Up))
@@ -1485,12 +1485,12 @@ namespace GT2FlightSim
                 {
                     if (Direction.Y > -0.2f)
                     {
-                        rotationTmp3 -= (frameSeconds);
+                        pitchRotation -= (frameSeconds);
                     }
                 }
                 else
                 {
-                    rotationTmp3 -= (frameSeconds);
+                    pitchRotation -= (frameSeconds);
                 }
             }
             if (keys.IsKeyDown(Keys.Down))
@@ -1499,12 +1499,12 @@ namespace GT2FlightSim
                 {
                     if (Direction.Y < 0.3f)
                     {
-                        rotationTmp3 += (frameSeconds);
+                        pitchRotation += (frameSeconds);
                     }
                 }
                 else
                 {
-                    rotationTmp3 += (frameSeconds);
+                    pitchRotation += (frameSeconds);
                 }
             }
 
@@ -1516,7 +1516,7 @@ namespace GT2FlightSim
                 {
                     if (shipSelection == 0)
                     {
-                        thrust2 = true;
+                        vibrate = true;
                         GamePad.SetVibration(firstPlayerIndex, 0.3f, 0.3f);
                         BoostVal = 2.0f;
                     }
@@ -1585,7 +1585,7 @@ namespace GT2FlightSim
                 if (keys.IsKeyDown(Keys.LeftControl) || gamePadState.IsButtonDown(Buttons.A))
                 {
                     double currentTime = gameTime.TotalGameTime.TotalMilliseconds;
-                    thrust2 = true;
+                    vibrate = true;
                     GamePad.SetVibration(firstPlayerIndex, 0.3f, 0.3f);
                     // Guns fire at most once per 100 ms of game time, ten rounds a second while
                     // held.
@@ -1609,7 +1609,7 @@ namespace GT2FlightSim
                 if (gamePadState.IsButtonDown(Buttons.A))
                 {
                     double currentTime = gameTime.TotalGameTime.TotalMilliseconds;
-                    thrust2 = true;
+                    vibrate = true;
                     GamePad.SetVibration(firstPlayerIndex, 0.3f, 0.3f);
                     if (currentTime - lastBulletTime > 100)
                     {
@@ -1671,7 +1671,7 @@ namespace GT2FlightSim
                 {
                     if (shipSelection == 0)
                     {
-                        thrust2 = true;
+                        vibrate = true;
                         GamePad.SetVibration(firstPlayerIndex, 0.3f, 0.3f);
                         BoostVal = 2.0f;
                     }
@@ -1681,9 +1681,9 @@ namespace GT2FlightSim
                     BoostVal = 1.0f;
                 }
             }
-            // Vibration stays on only if firing or boosting set thrust2 this frame; otherwise it
+            // Vibration stays on only if firing or boosting set vibrate this frame; otherwise it
             // is cleared.
-            if (thrust2 == false)
+            if (vibrate == false)
             {
                 GamePad.SetVibration(firstPlayerIndex, 0.000f, 0.000f);
             }
@@ -1695,7 +1695,7 @@ namespace GT2FlightSim
                 {
                     if (Direction.Y > -1.0f)
                     {
-                        rotationTmp3 -= 1.0f * frameSeconds * Math.Max(0f, 1f - (thrust * 10f));
+                        pitchRotation -= 1.0f * frameSeconds * Math.Max(0f, 1f - (thrust * 10f));
                     }
                 }
             }
@@ -1704,11 +1704,11 @@ namespace GT2FlightSim
             // multiplication is not commutative, so changing this order changes how combined
             // inputs behave.
             Quaternion rotationRoll = Quaternion.CreateFromAxisAngle(new Vector3(0, 0, -1), leftrightRotation);
-            Quaternion rotationPitch = Quaternion.CreateFromAxisAngle(new Vector3(1, 0, 0), rotationTmp3);
-            Quaternion rotationYaw = Quaternion.CreateFromAxisAngle(new Vector3(0, -1, 0), rotationTmp2);
+            Quaternion rotationPitch = Quaternion.CreateFromAxisAngle(new Vector3(1, 0, 0), pitchRotation);
+            Quaternion rotationYaw = Quaternion.CreateFromAxisAngle(new Vector3(0, -1, 0), yawRotation);
             xwingRotation *= (rotationRoll * rotationPitch * rotationYaw);
             // Kept for MoveForward, which turns this frame's pitch into extra drag.
-            updown = rotationTmp3;
+            updown = pitchRotation;
         }
 
         /// <summary>
