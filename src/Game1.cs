@@ -169,7 +169,7 @@ namespace GT2FlightSim
         GamerServicesComponent GamerServices;
 
         private Vector3 xwingPosition = new Vector3(130.0f, 30.0f, -50.0f);
-        private Vector3 tempPos = new Vector3(130.0f, 0.0f + 27f, -0.0f - 70f);
+        private Vector3 tempPos = new Vector3(130.0f, 27f, -70f);
        
         private Quaternion xwingRotation = Quaternion.Identity;
         private Quaternion cameraRotation = Quaternion.Identity;
@@ -2041,7 +2041,7 @@ namespace GT2FlightSim
         {
             // The achievements give 20 + 20 + 20 + 20 + 60 + 10 + 20 = 170 points, which is 10 ×
             // 17. Earning all of them makes GameCompleted exactly 1.
-            GameCompleted = (float)GameDone / (10f * 17f);
+            GameCompleted = GameDone / (10f * 17f);
            
             // Counts consecutive frames below 60 ft and above 150 MPH; any frame outside resets
             // it.
@@ -2290,11 +2290,11 @@ namespace GT2FlightSim
             Vector2 GCBoxDestPos;
             if(showAchievementBox)
             {
-                GCBoxDestPos = new Vector2((float)(GraphicsDevice.Viewport.Width / 2 - GCBox.Width / 2), 75f);
+                GCBoxDestPos = new Vector2(GraphicsDevice.Viewport.Width / 2 - GCBox.Width / 2, 75f);
             }
             else
             {
-                GCBoxDestPos = new Vector2((float)(GraphicsDevice.Viewport.Width / 2 - GCBox.Width / 2), -100f);
+                GCBoxDestPos = new Vector2(GraphicsDevice.Viewport.Width / 2 - GCBox.Width / 2, -100f);
             }
             // Panels ease 10% of the remaining distance each frame, so hiding slides them off
             // screen.
@@ -2311,7 +2311,7 @@ namespace GT2FlightSim
             spriteBatch.Draw(GCBoxGlass, GCBoxPos,
                 Color.White);
 
-            int OffX = base.GraphicsDevice.Viewport.Width / 2 - AchievementBox.Width / 2 + 30;
+            int OffX = GraphicsDevice.Viewport.Width / 2 - AchievementBox.Width / 2 + 30;
                 
             Vector2 AchevementBoxDest;
             if(showAchievementBox)
@@ -2415,7 +2415,7 @@ namespace GT2FlightSim
             }
             if (Break)
             {
-                Vector2 vector = new Vector2((float)(base.GraphicsDevice.Viewport.Width / 2 - 40), 700f);
+                Vector2 vector = new Vector2(GraphicsDevice.Viewport.Width / 2 - 40, 700f);
 
                 spriteBatch.DrawString(spriteFont, "BRAKE", vector, Color.Red);
             }
@@ -3185,8 +3185,8 @@ namespace GT2FlightSim
         private void UpdateShots(ref Shots shot)
         {
             shot.lifeTime--;
-            shot.Velocity.X = (float)Math.Cos((double)shot.Rotation);
-            shot.Velocity.Y = (float)Math.Sin((double)shot.Rotation);
+            shot.Velocity.X = (float)Math.Cos(shot.Rotation);
+            shot.Velocity.Y = (float)Math.Sin(shot.Rotation);
 
             if (shot.Type == 1)
             {
@@ -3214,27 +3214,27 @@ namespace GT2FlightSim
         /// </summary>
         private void UpdateLoadEnemies(ref LoadEnemy enemy)
         {
-            enemy.Velocity.X = (float)Math.Cos((double)enemy.Rotation);
-            enemy.Velocity.Y = (float)Math.Sin((double)enemy.Rotation);
+            enemy.Velocity.X = (float)Math.Cos(enemy.Rotation);
+            enemy.Velocity.Y = (float)Math.Sin(enemy.Rotation);
             Vector2 EnemyPos = new Vector2(enemy.Bounds.Location.X, enemy.Bounds.Location.Y);
-            EnemyPos -= enemy.Velocity * (float)enemy.speed;
+            EnemyPos -= enemy.Velocity * enemy.speed;
 
-            if (enemy.Bounds.X > 0 + 1280)
+            if (enemy.Bounds.X > 1280)
             {
                 enemy.Bounds.X = 0;
             }
             else if (enemy.Bounds.X < 0)
             {
-                enemy.Bounds.X = 0 + 1280;
+                enemy.Bounds.X = 1280;
             }
             
-            if (enemy.Bounds.Y > 0 + 800)
+            if (enemy.Bounds.Y > 800)
             {
                 enemy.Bounds.Y = 0;
             }
             else if (enemy.Bounds.Y < 0)
             {
-                enemy.Bounds.Y = 0 + 800;
+                enemy.Bounds.Y = 800;
             }
             enemy.Bounds = new Rectangle((int)EnemyPos.X, (int)EnemyPos.Y, 63, 48);
             
@@ -3322,8 +3322,8 @@ namespace GT2FlightSim
                 {
                     LoadShipAngle = 0;
                 }
-            LoadShipVelocity.X = (float)Math.Cos((double)LoadShipAngle);
-            LoadShipVelocity.Y = (float)Math.Sin((double)LoadShipAngle);
+            LoadShipVelocity.X = (float)Math.Cos(LoadShipAngle);
+            LoadShipVelocity.Y = (float)Math.Sin(LoadShipAngle);
             LoadShipPosition += LoadShipVelocity * speedLoad;              
             
             
@@ -3335,12 +3335,12 @@ namespace GT2FlightSim
             }
             else if (LoadShipPosition.X < -LoadingImage.Width)
             {
-                LoadShipPosition.X = (float)1280;
+                LoadShipPosition.X = 1280;
             }
 
             if (LoadShipPosition.Y > 800 + LoadingImage.Height)
             {
-                LoadShipPosition.Y = (float)0;
+                LoadShipPosition.Y = 0;
             }
             else if (LoadShipPosition.Y < -LoadingImage.Height)
             {
@@ -3566,7 +3566,7 @@ namespace GT2FlightSim
 
             // A disconnected pad or an open Guide forces the pause before the flight update below
             // runs.
-            if (Microsoft.Xna.Framework.Input.GamePad.GetState(firstPlayerIndex).IsConnected == false || Guide.IsVisible == true)
+            if (GamePad.GetState(firstPlayerIndex).IsConnected == false || Guide.IsVisible == true)
             {
                 pause = true;
             }
