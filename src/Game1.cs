@@ -1237,7 +1237,6 @@ namespace GT2FlightSim
         void AddRings()
         {
             Vector3[] AddList = new Vector3[10];
-            AddList = new Vector3[10];
 
             AddList[0] = new Vector3(10f, 40f, -100f);
             AddList[1] = new Vector3(20f, 70.0f, -100f);
@@ -2154,7 +2153,6 @@ namespace GT2FlightSim
             for (int x = 0; x < bulletList.Count; x++)
             {
                 Bullet BTemp = bulletList[x];
-                float tempMover = thrust * 5;
                 MoveForward(ref BTemp.position, BTemp.rotation, 2, ref BTemp.Time);               
                 bulletList[x] = BTemp;
                 if (bulletList[x].Time < 0)
@@ -2303,8 +2301,7 @@ namespace GT2FlightSim
                 Color.White);
             // Bar width is the mask width times GameCompleted, so it fills completely at 170 of
             // 170 points.
-            Vector2 temp2 = new Vector2(GCBoxMask.Width * (GameCompleted), 0f);
-            MeterBarLength = Vector2.Lerp(MeterBarLength, temp2,0.05f);            
+            MeterBarLength = Vector2.Lerp(MeterBarLength, new Vector2(GCBoxMask.Width * GameCompleted, 0f), 0.05f);
             spriteBatch.Draw(GCBoxMask, new Rectangle((int)GCBoxPos.X + 25, (int)GCBoxPos.Y, (int)MeterBarLength.X, GCBoxMask.Height),
                 Color.White);
             spriteBatch.DrawString(spriteFont, "Game Completed", new Vector2(GCBoxPos.X + 140, GCBoxPos.Y-2), Color.Green);
@@ -2415,9 +2412,7 @@ namespace GT2FlightSim
             }
             if (Break)
             {
-                Vector2 vector = new Vector2(GraphicsDevice.Viewport.Width / 2 - 40, 700f);
-
-                spriteBatch.DrawString(spriteFont, "BRAKE", vector, Color.Red);
+                spriteBatch.DrawString(spriteFont, "BRAKE", new Vector2(GraphicsDevice.Viewport.Width / 2 - 40, 700f), Color.Red);
             }
             spriteBatch.End();
         }
@@ -2574,7 +2569,6 @@ namespace GT2FlightSim
                 addVector.Y = 0;
                 TWorld.Forward = addVector;
                 TWorld.Forward = Vector3.Normalize(TWorld.Forward);
-                TWorld.Up = TWorld.Up;
 
                 TWorld.Right = Vector3.Cross(TWorld.Forward, TWorld.Up);
                 TWorld.Right = Vector3.Normalize(TWorld.Right);
@@ -4306,10 +4300,8 @@ namespace GT2FlightSim
         /// </summary>
         private float GetVolume(Vector3 One, Vector3 Two)
         {
-            float vol;
             float dist = Vector3.Distance(One, Two);
-            vol = Math.Min(1f, 1f / (dist / 25f));
-            return vol;
+            return Math.Min(1f, 1f / (dist / 25f));
         }
 
         Vector2 BombPosition;
