@@ -188,8 +188,6 @@ namespace GT2FlightSim
         int TargetsRemain = 0;
         int RingsRemain = 0;
         bool AllRingsFlown = false;
-        private const float rotationSpeed = 0.3f;
-        private const float moveSpeed = 30.0f;
         float altitude = 0.0f;
         float AirSpeed = 0.0f;
         float ThrustAmount = 0.0f;
